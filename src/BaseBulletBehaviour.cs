@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BaseBulletBehaviour : TiledObjectBehaviour 
+{
+	public PlayerController bulletOrigin;
+}
