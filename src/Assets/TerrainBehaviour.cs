@@ -104,7 +104,7 @@ public class TerrainBehaviour : MonoBehaviour
 		{
 			for(int j = 0; j < height; j++)
 			{
-				int xA = ((x + i - 60) % this.width) + 60;
+				int xA = (x + i) % this.width;
 				while(xA < 0)
 					xA += this.width;
 				int yA = (y + j) % this.height;
