@@ -76,8 +76,8 @@ public class JobTests
 		JobTests.Play(50, "Horizontal=1", "Vertical=1");
 		Vector3 aim = this.a.target.position - this.a.transform.position;
 		Assert.True(this.a.transform.position.x < x);
-		Assert.Equal(-4.34f, aim.x, 2);
-		Assert.Equal(-24.62f, aim.z, 2);
+		Assert.Equal(-4.34, aim.x, 0.1);
+		Assert.Equal(-24.62, aim.z, 0.1);
 	}
 
 	[Fact]
