@@ -146,7 +146,7 @@ public static class Program
 			{
 				Application.Frame(0.02f);
 				foreach(Text text in Scene.Players().Select(p => p.txtPlayer))
-					if(!shown.ContainsKey(text) || shown[text] != text.text)
+					if(shown.GetValueOrDefault(text) != text.text)
 					{
 						shown[text] = text.text;
 						Console.WriteLine(Time.time.ToString("0.00") + "s " + text.text.Replace("\n", ", "));
