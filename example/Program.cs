@@ -72,15 +72,10 @@ public static class Scene
 		return rock;
 	}
 
-	public static List<PlayerController> Players()
-	{
-		return GameObject.live.Select(g => g.GetComponent<PlayerController>()).Where(p => p != null).ToList();
-	}
-
 	// The screen as the camera sees it, a character for 4 x 8 pixels: # terrain, players by index, x their aim, C crates, o rocks, * bullets.
 	public static string Map()
 	{
-		Terrain terrain = GameObject.live.Select(g => g.GetComponent<Terrain>()).First(t => t != null);
+		Terrain terrain = UnityEngine.Object.FindObjectsOfType<Terrain>()[0];
 		char[] screen = Enumerable.Range(0, 25 * 81).Select(i => i % 81 == 80 ? '\n' : terrain.SampleHeight(new Vector3(158 - i % 81 * 4, 0, i / 81 * 8 - 96)) > 5.5f ? '#' : ' ').ToArray();
 		foreach(GameObject g in GameObject.live)
 		{
@@ -145,7 +140,7 @@ public static class Program
 			for(int i = 0; i < frames; i++)
 			{
 				Application.Frame(0.02f);
-				foreach(Text text in Scene.Players().Select(p => p.txtPlayer))
+				foreach(Text text in UnityEngine.Object.FindObjectsOfType<PlayerController>().Select(p => p.txtPlayer))
 					if(shown.GetValueOrDefault(text) != text.text)
 					{
 						shown[text] = text.text;

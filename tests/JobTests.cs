@@ -17,8 +17,8 @@ public class JobTests
 		Application.levelLoader = Scene.Build;
 		Scene.Build(0);
 		JobTests.Play(1);
-		this.a = Scene.Players()[0];
-		this.b = Scene.Players()[1];
+		this.a = Object.FindObjectsOfType<PlayerController>()[0];
+		this.b = Object.FindObjectsOfType<PlayerController>()[1];
 	}
 
 	private static void Play(int frames, params string[] held)
@@ -29,11 +29,6 @@ public class JobTests
 		Input.held = new HashSet<string>(held);
 		for(int i = 0; i < frames; i++)
 			Application.Frame(0.02f);
-	}
-
-	private static List<T> All<T>() where T : Component
-	{
-		return GameObject.live.Select(g => g.GetComponent<T>()).Where(c => c != null).ToList();
 	}
 
 	private static float Height(Vector3 p)
@@ -47,7 +42,7 @@ public class JobTests
 		float[,] heights = TerrainBehaviour.instance.heights;
 		for(int i = 0; i < 513; i++)
 			Assert.Equal(heights[i, 0] + heights[0, i], heights[i, 512] + heights[512, i], 4);
-		Assert.True(JobTests.Height(JobTests.All<CrateBehaviour>()[0].transform.position) <= 0.2f);
+		Assert.True(JobTests.Height(Object.FindObjectsOfType<CrateBehaviour>()[0].transform.position) <= 0.2f);
 	}
 
 	[Fact]
@@ -55,8 +50,8 @@ public class JobTests
 	{
 		this.a.transform.position = this.b.transform.position = new Vector3(0, 50, 0);
 		JobTests.Play(751);
-		CrateBehaviour first = JobTests.All<CrateBehaviour>()[0];
-		Assert.Equal(2, JobTests.All<CrateBehaviour>().Count);
+		CrateBehaviour first = Object.FindObjectsOfType<CrateBehaviour>()[0];
+		Assert.Equal(2, Object.FindObjectsOfType<CrateBehaviour>().Length);
 		Assert.NotEqual(0, (first.transform.rotation * Vector3.left).y, 3);
 		Assert.Equal(new[] { 1, 5 }, new[] { first.weaponIndex, first.ammoCount });
 	}
@@ -95,17 +90,17 @@ public class JobTests
 	public void FireSpawnsABulletAlongTheAimAndFlashes()
 	{
 		JobTests.Play(1, "Fire2");
-		Assert.Equal(this.a.transform.position.x + 5, JobTests.All<SimpleBulletBehaviour>()[0].transform.position.x, 1);
+		Assert.Equal(this.a.transform.position.x + 5, Object.FindObjectsOfType<SimpleBulletBehaviour>()[0].transform.position.x, 1);
 		Assert.Equal(19.2f, this.a.GetComponent<Light>().range, 2);
 	}
 
 	[Fact]
 	public void CratePickupGivesRocketsThatCountDownToWeaponZero()
 	{
-		this.a.transform.position = JobTests.All<CrateBehaviour>()[0].transform.position;
+		this.a.transform.position = Object.FindObjectsOfType<CrateBehaviour>()[0].transform.position;
 		JobTests.Play(1);
 		Assert.Equal(new[] { 1, 5 }, new[] { this.a.weaponIndex, this.a.ammoCount });
-		Assert.True(this.a.reloadSnd.isPlaying && JobTests.All<CrateBehaviour>().Count == 0);
+		Assert.True(this.a.reloadSnd.isPlaying && Object.FindObjectsOfType<CrateBehaviour>().Length == 0);
 		this.a.transform.position = new Vector3(0, 50, 0);
 		for(int i = 0; i < 5; i++)
 		{
@@ -129,12 +124,12 @@ public class JobTests
 	[Fact]
 	public void RocketThrowsSixRocksAndHitsEveryPlayerInTheBlast()
 	{
-		this.a.transform.position = JobTests.All<CrateBehaviour>()[0].transform.position;
+		this.a.transform.position = Object.FindObjectsOfType<CrateBehaviour>()[0].transform.position;
 		JobTests.Play(1);
 		this.b.transform.position = this.a.transform.position + new Vector3(9, 0, 0);
 		this.a.playerEnergy = 20;
 		JobTests.Play(5, "Fire2");
-		Assert.Equal(6, JobTests.All<RockBehaviour>().Count);
+		Assert.Equal(6, Object.FindObjectsOfType<RockBehaviour>().Length);
 		Assert.Equal(new[] { -1, 100, 75 }, new[] { this.a.killsCount, this.a.playerEnergy, this.b.playerEnergy });
 	}
 
@@ -143,7 +138,7 @@ public class JobTests
 	{
 		JobTests.Play(100);
 		JobTests.Play(30, "Vertical=-1", "Fire2");
-		RockBehaviour rock = JobTests.All<RockBehaviour>()[0];
+		RockBehaviour rock = Object.FindObjectsOfType<RockBehaviour>()[0];
 		float crater = JobTests.Height(rock.transform.position);
 		Assert.True(rock.amount > 0);
 		JobTests.Play(250);
@@ -163,7 +158,7 @@ public class JobTests
 	public void PlayersAndBulletsWrapAcrossTheEdges()
 	{
 		JobTests.Play(1, "Fire2");
-		Transform bullet = JobTests.All<SimpleBulletBehaviour>()[0].transform;
+		Transform bullet = Object.FindObjectsOfType<SimpleBulletBehaviour>()[0].transform;
 		bullet.position = new Vector3(161, 2.5f, 0);
 		this.a.transform.position = new Vector3(0, 2.5f, 101);
 		JobTests.Play(1);
@@ -178,7 +173,7 @@ public class JobTests
 		JobTests.Play(1, "Mouse0");
 		Assert.Equal(before - 0.5f, TerrainBehaviour.instance.heights[260, 260], 1);
 		JobTests.Play(1, "Escape");
-		Assert.True(TerrainBehaviour.instance.gameObject.destroyed && Scene.Players()[0] != this.a);
+		Assert.True(TerrainBehaviour.instance.gameObject.destroyed && Object.FindObjectsOfType<PlayerController>()[0] != this.a);
 	}
 
 	[Fact]

@@ -32,7 +32,7 @@ namespace UnityEngine
 		private static List<RaycastHit> March(Vector3 from, Vector3 to, float radius, int layerMask, bool all)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
-			List<Collider> colliders = Physics.Colliders();
+			Collider[] colliders = Object.FindObjectsOfType<Collider>();
 			int steps = (int) ((to - from).magnitude / 0.1f) + 1;
 			for(int i = 0; i <= steps; i++)
 			{
@@ -48,16 +48,11 @@ namespace UnityEngine
 			return hits;
 		}
 
-		internal static List<Collider> Colliders()
-		{
-			return GameObject.live.Where(g => !g.destroyed).SelectMany(g => g.components.OfType<Collider>()).ToList();
-		}
-
 		internal static void Simulate(float deltaTime)
 		{
 			Physics.touched = Physics.touching;
 			Physics.touching = new HashSet<(Collider, Collider)>();
-			foreach(Rigidbody body in GameObject.live.Select(g => g.GetComponent<Rigidbody>()).Where(b => b != null).ToList())
+			foreach(Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
 				if(!body.gameObject.destroyed)
 					body.Move(deltaTime);
 		}
@@ -67,7 +62,7 @@ namespace UnityEngine
 		{
 			if(own == null || own.isTrigger)
 				return null;
-			foreach(Collider collider in Physics.Colliders())
+			foreach(Collider collider in Object.FindObjectsOfType<Collider>())
 				if(collider != own && !collider.isTrigger && collider.Depth(to, own.radius) > Math.Max(0, collider.Depth(from, own.radius)))
 					return collider;
 			return null;
@@ -184,7 +179,7 @@ namespace UnityEngine
 						Physics.Touch(own, blocker, from + step.normalized * own.radius);
 					}
 			}
-			foreach(Collider trigger in Physics.Colliders())
+			foreach(Collider trigger in Object.FindObjectsOfType<Collider>())
 				if(own != null && trigger != own && trigger.isTrigger && trigger.Depth(this.transform.position, own.radius) > 0)
 					Physics.Touch(own, trigger, this.transform.position);
 		}
@@ -227,7 +222,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				return GameObject.live.Where(g => !g.destroyed && g.tag == "MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault();
+				return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.tag == "MainCamera");
 			}
 		}
 
