@@ -14,6 +14,7 @@ public class JobTests
 	{
 		GameObject.live.Clear();
 		UnityEngine.Random.seed = 3;
+		Time.time = 100;
 		Application.levelLoader = Scene.Build;
 		Scene.Build(0);
 		JobTests.Play(1);
@@ -131,6 +132,18 @@ public class JobTests
 		JobTests.Play(5, "Fire2");
 		Assert.Equal(6, Object.FindObjectsOfType<RockBehaviour>().Length);
 		Assert.Equal(new[] { -1, 100, 75 }, new[] { this.a.killsCount, this.a.playerEnergy, this.b.playerEnergy });
+	}
+
+	[Fact]
+	public void RocketBlastIsCentredWhereItHitsTheGround()
+	{
+		this.a.transform.position = Object.FindObjectsOfType<CrateBehaviour>()[0].transform.position;
+		JobTests.Play(2, "Vertical=-1");
+		JobTests.Play(1, "Fire2");
+		JobTests.Play(37);
+		this.b.transform.position = new Vector3(120, 2.5f, 78);
+		JobTests.Play(5);
+		Assert.Equal(75, this.b.playerEnergy);
 	}
 
 	[Fact]

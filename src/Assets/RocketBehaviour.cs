@@ -23,8 +23,7 @@ public class RocketBehaviour : BaseBulletBehaviour
 		{
 			GameObject rock = (GameObject) Instantiate(this.rockPrefab);
 			rock.GetComponent<RockBehaviour>().amount = mass / ROCK_COUNT;
-			pos = new Vector3(pos.x + Random.Range(-1f, 1f) * 10, 0, pos.z + Random.Range(-1f, 1f) * 10);
-			rock.transform.position = pos;
+			rock.transform.position = new Vector3(pos.x + Random.Range(-1f, 1f) * 10, 0, pos.z + Random.Range(-1f, 1f) * 10);
 		}
 		RaycastHit[] hits = Physics.SphereCastAll(pos, 35, Vector3.forward, 1, (int) playerMask);
 		foreach(RaycastHit hit in hits)
