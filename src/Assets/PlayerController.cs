@@ -162,7 +162,7 @@ public class PlayerController : TiledObjectBehaviour
 		}else
 		{
 			this.fuelLevel += Time.deltaTime / 2;
-			if(this.fuelLevel > 2f)
+			if(this.fuelLevel > FUEL_MAX)
 				this.fuelLevel = FUEL_MAX;
 			this.psJetpack.enableEmission = false;
 		}
