@@ -25,7 +25,7 @@ public class RocketBehaviour : BaseBulletBehaviour
 			rock.GetComponent<RockBehaviour>().amount = mass / ROCK_COUNT;
 			rock.transform.position = new Vector3(pos.x + Random.Range(-1f, 1f) * 10, 0, pos.z + Random.Range(-1f, 1f) * 10);
 		}
-		RaycastHit[] hits = Physics.SphereCastAll(pos, 35, Vector3.forward, 1, (int) playerMask);
+		RaycastHit[] hits = Physics.SphereCastAll(pos, 35, Vector3.forward, 1, playerMask);
 		foreach(RaycastHit hit in hits)
 		{
 			PlayerController pb = hit.collider.GetComponent<PlayerController>();
