@@ -50,8 +50,7 @@ public class SimpleBulletBehaviour : BaseBulletBehaviour
 		{
 			if(hit.collider.tag == "Terrain")
 			{
-				Vector3 pos = hit.point;
-				int x = TerrainBehaviour.TranslateX(pos.x);
+				int x = TerrainBehaviour.TranslateX(hit.point.x);
 				int y = TerrainBehaviour.TranslateY(hit.point.z);
 				float mass = TerrainBehaviour.instance.ModifyTerrain(y, x, TerrainBehaviour.instance.smallExplosion, EXPLOSION_AMOUNT);
 				GameObject rock = (GameObject) Instantiate(this.smallRockPrefab);

@@ -99,7 +99,6 @@ public class TerrainBehaviour : MonoBehaviour
 		y -= height / 2;
 		float deleted = 0;
 		float add;
-		float[,] shift = new float[width, height];
 		for(int i = 0;i < width; i++)
 		{
 			for(int j = 0; j < height; j++)
@@ -112,7 +111,7 @@ public class TerrainBehaviour : MonoBehaviour
 					yA += this.height;
 				add = alpha[i, j]  * mul;
 				float total = this.heights[xA, yA] - 0.5f;
-				shift[i, j] = (this.heights[xA, yA] += add);
+				this.heights[xA, yA] += add;
 				if(total > 0)
 					deleted += Mathf.Min(-add, total);
 			}
@@ -150,8 +149,7 @@ public class TerrainBehaviour : MonoBehaviour
 			if(Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
 			{
 				int x, y;
-				Vector3 pos = hit.point;
-				x = TerrainBehaviour.TranslateX(pos.x);
+				x = TerrainBehaviour.TranslateX(hit.point.x);
 				y = TerrainBehaviour.TranslateY(hit.point.z);
 				this.ModifyTerrain(y, x, this.bigExplosion, -0.5f);
 			}
