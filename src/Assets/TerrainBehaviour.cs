@@ -34,12 +34,12 @@ public class TerrainBehaviour : MonoBehaviour
 
 	public static int TranslateX(float x)
 	{
-		return (int) ((x) * 1.6f + 260);
+		return (int) (x * 1.6f + 260);
 	}
 
 	public static int TranslateY(float y)
 	{
-		return (int) ((y) * 2.5f + 260);
+		return (int) (y * 2.5f + 260);
 	}
 
 	public Vector3 FindPlayerPlacement()
